@@ -466,21 +466,21 @@ namespace LicenseManager
                     }
 
 
-                    int ciWelvatroWinASD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinASD");
-                    int ciWelvatroWinLRFD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinLRFD");
-                    int ciWelvatroWinASDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinASDM");
-                    int ciWelvatroWinLRFDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinLRFDM");
-                    int ciWelvatroBraceASD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceASD");
-                    int ciWelvatroBraceLRFD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceLRFD");
-                    int ciWelvatroBraceASDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceASDM");
-                    int ciWelvatroBraceLRFDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceLRFDM");
+                    int coWelvatroWinASD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinASD");
+                    int coWelvatroWinLRFD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinLRFD");
+                    int coWelvatroWinASDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinASDM");
+                    int coWelvatroWinLRFDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroWinLRFDM");
+                    int coWelvatroBraceASD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceASD");
+                    int coWelvatroBraceLRFD = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceLRFD");
+                    int coWelvatroBraceASDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceASDM");
+                    int coWelvatroBraceLRFDM = mySQLClass.checkOutNetwork(GlobalClass.serial, "WelvatroBraceLRFDM");
 
                     //== Creating WelvatroWin License.lic
 
                     // Check out network licenses
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroWinASD)
+                    switch (coWelvatroWinASD)
                     {
                         case 1:
                         case 5:
@@ -492,7 +492,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroWinLRFD)
+                    switch (coWelvatroWinLRFD)
                     {
                         case 1:
                         case 5:
@@ -504,7 +504,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroWinASDM)
+                    switch (coWelvatroWinASDM)
                     {
                         case 1:
                         case 5:
@@ -516,7 +516,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroWinLRFDM)
+                    switch (coWelvatroWinLRFDM)
                     {
                         case 1:
                         case 5:
@@ -528,7 +528,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroBraceASD)
+                    switch (coWelvatroBraceASD)
                     {
                         case 1:
                         case 5:
@@ -540,7 +540,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroBraceLRFD)
+                    switch (coWelvatroBraceLRFD)
                     {
                         case 1:
                         case 5:
@@ -552,7 +552,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroBraceASDM)
+                    switch (coWelvatroBraceASDM)
                     {
                         case 1:
                         case 5:
@@ -564,7 +564,7 @@ namespace LicenseManager
                     }
                     progressBar3.Value = progressBar3.Value + 0.1;
                     progressBar3.Refresh();
-                    switch (ciWelvatroBraceLRFDM)
+                    switch (coWelvatroBraceLRFDM)
                     {
                         case 1:
                         case 5:
@@ -640,14 +640,14 @@ namespace LicenseManager
                     textBox10.Content = GlobalClass.WelvatroBraceLRFDM;
                     progressBar3.Value = 1;
                     progressBar3.Refresh();
-                    if ((ciWelvatroWinASD == 4) &
-                        (ciWelvatroWinLRFD == 4) &
-                        (ciWelvatroWinASDM == 4) &
-                        (ciWelvatroWinLRFDM == 4) &
-                        (ciWelvatroBraceASD == 4) &
-                        (ciWelvatroBraceLRFD == 4) &
-                        (ciWelvatroBraceASDM == 4) &
-                        (ciWelvatroBraceLRFDM == 4))
+                    if ((coWelvatroWinASD == 4) &
+                        (coWelvatroWinLRFD == 4) &
+                        (coWelvatroWinASDM == 4) &
+                        (coWelvatroWinLRFDM == 4) &
+                        (coWelvatroBraceASD == 4) &
+                        (coWelvatroBraceLRFD == 4) &
+                        (coWelvatroBraceASDM == 4) &
+                        (coWelvatroBraceLRFDM == 4))
                     {
                         button3.IsEnabled = true;
                         button2.IsEnabled = false;
