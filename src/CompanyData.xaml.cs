@@ -56,7 +56,7 @@ namespace LicenseManager
 
                     // The effective date is the current local time when the window opens, not a
                     // value read from the row.
-                    GlobalClass.EffectiveDate = System.DateTime.Now.ToString();
+                    GlobalClass.EffectiveDate = DateTime.Now.ToString();
                     textBox11.Content = Convert.ToDateTime(GlobalClass.EffectiveDate).ToShortDateString();
 
                     // The registration code the user supplied is replaced by the code stored in
